@@ -292,6 +292,25 @@ namespace SLGDemo5.Controls
         }
 
         /// <summary>
+        /// 根据格子坐标，返回其格子在空间中的位置
+        /// </summary>
+        /// <param name="coordinate">格子坐标</param>
+        /// <returns>格子左上角的位置</returns>
+        public Point GetPositionFromCoordinate(Point coordinate)
+        {
+            if (Global.DirectionNum == DirectionNumber.Six)
+            {
+                // Hexagon columns are GridSize + unitHeight apart and rows 2 x unitWidth apart,
+                // odd columns half a row lower. With GridSize 40, (1,0) gives (60, 34.64).
+                return new Point(
+                    coordinate.X * (this.GridSize + this.unitHeight),
+                    (coordinate.Y * 2 + coordinate.X % 2) * this.unitWidth);
+            }
+
+            return new Point(coordinate.X * this.GridSize, coordinate.Y * this.GridSize);
+        }
+
+        /// <summary>
         /// 地图中心坐标点
         /// </summary>
         public Point MapCenter
@@ -394,6 +413,7 @@ namespace SLGDemo5.Controls
             // The role's cell is set to 0, so range scans and path finding treat it as blocked.
             // The coordinate is truncated to int, and a cell outside the matrix throws.
             this.roleContainer.Children.Add(role);
+            role.Position = this.GetPositionFromCoordinate(role.Coordinate);
             // 总归是添加角色
             this.Matrix[(int)role.Coordinate.X, (int)role.Coordinate.Y] = 0;
         }
@@ -410,7 +430,7 @@ namespace SLGDemo5.Controls
         {
             // The previous range tiles are removed first, so only one range is shown at a time.
             this.ClearAllRange();
-            var attList = role.AttackRange();
+            var attList = role.AttackRange(rangeType, range, exclusionRangeType, exclusionRange);
 
             // One attack tile per coordinate from role.AttackRange(). The hexagon image is used
             // when DirectionNum is Six.
@@ -423,6 +443,8 @@ namespace SLGDemo5.Controls
                       Position = GetPositionFromCoordinate(attList.ElementAt(i))
                   });
             }
+
+            this.SystemFlashStart(this.attackRangeSystem);
         }
 
         /// <summary>
@@ -536,6 +558,8 @@ namespace SLGDemo5.Controls
                     role.MoveTo(p, this.Matrix);        
                 };
             }
+
+            this.SystemFlashStart(this.pathRangeSystem);
         }
 
         /// <summary>
@@ -599,8 +623,8 @@ namespace SLGDemo5.Controls
         /// <param name="moveLimit">可行走最大范围</param>
         private void DirectionScan(Point2D p, int matrix, Dictionary<Point2D, int> tempList, List<Point2D> range, int moveLimit)
         {
-            //如果此点不存在于可行走范围且该点符合定义有效的坐标
-            if (!range.Contains(p) && this.IsEffectivelyCoordinate(p) && Matrix[p.X, p.Y] != 0)
+            //如果该点符合定义有效的坐标且可通过
+            if (this.IsEffectivelyCoordinate(p) && Matrix[p.X, p.Y] != 0)
             {
                 // The matrix parameter is the accumulated cost so far, not a cell value. For
                 // example, cost 2 plus a cell value of 3 gives 5, which is kept only if 5 ≤
