@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Windows;
 using SLGDemo5;
 using SLGDemo5.Controls;
 using SLGDemo5.Controls.Sprite;
@@ -18,6 +18,7 @@ public class MainPageTests
         foreach (var role in roles)
         {
             Plugin.App.Host.MouseLeftButtonDown(Plugin.Body(role));
+            Assert.Equal(new Point(-20, -20), space.Position);
             Assert.Equal(role.PathRange.Count, Plugin.Layer(space, 2).Children.Count);
             Assert.True(role.PathRange.Count > 1);
             Assert.IsType<Animation>(role.Children[1]);
