@@ -9,24 +9,17 @@ namespace SLGDemo5.Controls
     public class ObjectBase : Canvas
     {
         /// <summary>
-        /// 对象位置
-        /// </summary>
-        private Point _Position;
-
-        /// <summary>
-        /// 对象在容器中的位置
+        /// 对象在容器中的位置(左上角)
         /// </summary>
         public Point Position
         {
             get
             {
-                return _Position;
+                return new Point(Canvas.GetLeft(this), Canvas.GetTop(this));
             }
 
             set
             {
-                _Position = value;
-                // The position is the object's top left corner in the Canvas that holds it.
                 Canvas.SetLeft(this, value.X);
                 Canvas.SetTop(this, value.Y);
             }
