@@ -46,9 +46,10 @@ namespace SLGDemo5
             try
             {
                 string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-                // Double quotes become single quotes and CRLF becomes a literal \n so the message
-                // fits inside the double-quoted JavaScript string built below.
-                errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n");
+                // Backslashes are doubled, double quotes become single quotes and CRLF or LF becomes
+                // a literal \n so the message fits inside the double-quoted JavaScript string built
+                // below.
+                errorMsg = errorMsg.Replace(@"\", @"\\").Replace('"', '\'').Replace("\r\n", @"\n").Replace("\n", @"\n");
 
                 HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight Application " + errorMsg + "\");");
             }

@@ -579,7 +579,8 @@ namespace SLGDemo5.Controls
         /// <returns>扫描后返回的临时集合</returns>
         private Dictionary<Point2D, int> RangeScan(Dictionary<Point2D, int> tempList, List<Point2D> rangeList, int moveLimit)
         {
-            // The result holds only the cells newly reached in this pass, with their lowest cost.
+            // The result holds the cells reached in this pass, with their lowest cost. Cells already
+            // in range are taken again, so a cheaper but longer route to them is still followed.
             // It becomes the next pass's frontier.
             Dictionary<Point2D, int> newTempList = new Dictionary<Point2D, int>();
             for (int i = 0; i < tempList.Count; i++)
