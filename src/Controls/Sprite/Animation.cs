@@ -39,7 +39,7 @@ namespace SLGDemo5.Controls.Sprite
         /// <summary>
         /// 动画播放一轮的原始时间间隔
         /// </summary>
-        private int originalInternal;
+        private int originalInterval;
 
         /// <summary>
         /// 默认构造函数
@@ -78,7 +78,7 @@ namespace SLGDemo5.Controls.Sprite
                     (double)animation.Attribute("CenterY"));
 
                 //-- 计算动画的速度
-                this.HeartInterval = originalInternal = (int)animation.Attribute("Interval");
+                this.HeartInterval = originalInterval = (int)animation.Attribute("Interval");
 
                 //-- 是否存在循环播放的时间间隔
                 this.LoopInterval = (int)animation.Attribute("LoopInterval");
@@ -141,7 +141,7 @@ namespace SLGDemo5.Controls.Sprite
             // raises End and then disposes itself.
             if (frame.Current == 0)
             {
-                this.HeartInterval = originalInternal;
+                this.HeartInterval = originalInterval;
             }
 
             //-- 改变帧动画为当前帧
@@ -165,7 +165,7 @@ namespace SLGDemo5.Controls.Sprite
                     frame.Current = 0;
 
                     //-- 初始化动画速度
-                    originalInternal = HeartInterval;
+                    originalInterval = HeartInterval;
 
                     //-- 播放间隔
                     HeartInterval += LoopInterval;
