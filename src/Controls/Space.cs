@@ -241,9 +241,9 @@ namespace SLGDemo5.Controls
                 // Gradient is in degrees and is stored as it is read. For example, GridSize 40
                 // with Gradient 60 gives unitWidth ≈ 34.64 and unitHeight 20, and Gradient 45
                 // gives ≈ 28.28 for both.
-                double randian = Global.GetRadian(this.Gradient = (double)terrain.Attribute("Gradient"));
-                this.unitWidth = Math.Sin(randian) * this.GridSize;
-                this.unitHeight = Math.Cos(randian) * this.GridSize;
+                double radian = Global.GetRadian(this.Gradient = (double)terrain.Attribute("Gradient"));
+                this.unitWidth = Math.Sin(radian) * this.GridSize;
+                this.unitHeight = Math.Cos(radian) * this.GridSize;
 
                 // 设置矩阵
                 this.Dimension = (int)terrain.Attribute("Dimension");
@@ -618,32 +618,31 @@ namespace SLGDemo5.Controls
         /// 格网扫描
         /// </summary>
         /// <param name="p">当前坐标点</param>
-        /// <param name="matrix">所处地形的矩阵值</param>
+        /// <param name="cost">到达此点前累计的行走消耗</param>
         /// <param name="tempList">临时集合</param>
         /// <param name="range">可行走范围集合</param>
         /// <param name="moveLimit">可行走最大范围</param>
-        private void DirectionScan(Point2D p, int matrix, Dictionary<Point2D, int> tempList, List<Point2D> range, int moveLimit)
+        private void DirectionScan(Point2D p, int cost, Dictionary<Point2D, int> tempList, List<Point2D> range, int moveLimit)
         {
             //如果该点符合定义有效的坐标且可通过
             if (this.IsEffectivelyCoordinate(p) && Matrix[p.X, p.Y] != 0)
             {
-                // The matrix parameter is the accumulated cost so far, not a cell value. For
-                // example, cost 2 plus a cell value of 3 gives 5, which is kept only if 5 ≤
+                // For example, cost 2 plus a cell value of 3 gives 5, which is kept only if 5 ≤
                 // moveLimit.
-                int nextMatrix = matrix + Matrix[p.X, p.Y];
+                int nextCost = cost + Matrix[p.X, p.Y];
                 //如果父节点到子节点的行走消耗不超过
-                if (nextMatrix <= moveLimit)
+                if (nextCost <= moveLimit)
                 {
                     //是否拥有节点
                     if (!tempList.ContainsKey(p))
                     {
                         // Within one pass, a cell reached from two frontier cells keeps the lower
                         // of the two costs.
-                        tempList.Add(p, nextMatrix);
+                        tempList.Add(p, nextCost);
                     }
-                    else if (nextMatrix < tempList[p])
+                    else if (nextCost < tempList[p])
                     {
-                        tempList[p] = nextMatrix;
+                        tempList[p] = nextCost;
                     }
                     //压入查找队列
                     if (!range.Contains(p))
