@@ -271,7 +271,7 @@ namespace SLGDemo5.Controls
                     if (data[x] != string.Empty)
                     {
                         var pro = data[x].Split('_');
-                        this.Matrix[Convert.ToByte(pro[0]), Convert.ToByte(pro[1])] = Convert.ToByte(Convert.ToByte(pro[2]));
+                        this.Matrix[Convert.ToByte(pro[0]), Convert.ToByte(pro[1])] = Convert.ToByte(pro[2]);
                     }
                 }
             }
@@ -284,11 +284,8 @@ namespace SLGDemo5.Controls
         /// <returns>是否有效</returns>
         public bool IsEffectivelyCoordinate(Point2D p)
         {
-            bool value;
             // Valid coordinates run from 0 to Dimension-1 on both axes.
-            if (p.X < 0 || p.Y < 0 || p.X >= this.Dimension || p.Y >= this.Dimension) value = false;
-            else value = true;
-            return value;
+            return !(p.X < 0 || p.Y < 0 || p.X >= this.Dimension || p.Y >= this.Dimension);
         }
 
         /// <summary>
